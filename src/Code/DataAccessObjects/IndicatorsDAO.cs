@@ -112,7 +112,7 @@ namespace DAO
                 else if (typicalPrice < typicalPriceBefore)
                     downMoney += typicalPrice * volumes[i];
             }
-            mfi = downMoney * 100 / (upMoney + downMoney);
+            mfi = upMoney * 100 / (upMoney + downMoney);
             return mfi;
         }
         // Calculate SMA

@@ -20,7 +20,7 @@ namespace DAO
             
             string oneLine = "";
             System.IO.StreamReader sr = null;
-            rawDataDTO.ID = fileName.Substring(fileName.LastIndexOf('\\') + 1);
+            rawDataDTO.ID = fileName.Substring(fileName.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
             rawDataDTO.ID = rawDataDTO.ID.Remove(rawDataDTO.ID.IndexOf('.'));
             try
             {
@@ -138,7 +138,7 @@ namespace DAO
             {
                 System.IO.StreamWriter sw = new System.IO.StreamWriter(ofName);
                 string line;
-                line = ifName.Substring(ifName.LastIndexOf('\\') + 1);
+                line = ifName.Substring(ifName.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
                 line = line.Replace(".csv", "");
                 sw.WriteLine(line);
                 line = ((rawDTO.RawRecords.Count - CURR_INDEX_START - 1) - numDaysPredict + 1).ToString();
