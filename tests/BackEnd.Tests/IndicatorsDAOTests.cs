@@ -38,6 +38,20 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void DIU_DID_VR_CountGapsAndUnchangedDays()
+        {
+            //a gap down: the previous close 10 is above the high 9, so the true range is 10 - 7
+            double[] gapCloses = { 10, 8 };
+            Assert.Equal(-200.0 / 3, IndicatorsDAO.CalculateDIU(gapCloses, new double[] { 11, 9 }, new double[] { 9, 7 }, 1, 1), 9);
+            Assert.Equal(-200.0 / 3, IndicatorsDAO.CalculateDID(gapCloses, new double[] { 11, 9 }, new double[] { 9, 7 }, 1, 1), 9);
+            //up 200, unchanged 300, down 400: half the unchanged volume goes to each side
+            double[] flatCloses = { 10, 11, 11, 10 };
+            Assert.Equal(350.0 / 550, IndicatorsDAO.CalculateVR(flatCloses, volumes, 3, 3), 9);
+            //no down day: up 200, unchanged 301
+            Assert.Equal(350.5 / 150.5, IndicatorsDAO.CalculateVR(flatCloses, new long[] { 100, 200, 301 }, 2, 2), 9);
+        }
+
+        [Fact]
         public void Indicators_GiveNaNOrNullWhenTheIndexIsTooEarly()
         {
             Assert.True(double.IsNaN(IndicatorsDAO.CalculateRSI(closes, 4, 5)));

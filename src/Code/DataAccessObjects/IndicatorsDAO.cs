@@ -55,7 +55,7 @@ namespace DAO
             for (int i = curIndex - period + 1; i <= curIndex; i++)
             {
                 high += highPrices[i] - highPrices[i - 1];
-                double max = FindMax(highPrices[i] - lowPrices[i], highPrices[i] - closePrices[i - 1], lowPrices[i] - closePrices[i - 1]);
+                double max = FindMax(highPrices[i] - lowPrices[i], highPrices[i] - closePrices[i - 1], Math.Abs(lowPrices[i] - closePrices[i - 1]));
                 low += max;
             }
             double diu = high / low * 100;
@@ -70,7 +70,7 @@ namespace DAO
             for (int i = curIndex - period + 1; i <= curIndex; i++)
             {
                 high += lowPrices[i] - lowPrices[i - 1];
-                double max = FindMax(highPrices[i] - lowPrices[i], highPrices[i] - closePrices[i - 1], lowPrices[i] - closePrices[i - 1]);
+                double max = FindMax(highPrices[i] - lowPrices[i], highPrices[i] - closePrices[i - 1], Math.Abs(lowPrices[i] - closePrices[i - 1]));
                 low += max;
             }
             double did = high / low * 100;
@@ -81,19 +81,20 @@ namespace DAO
         {
             if (curIndex - period + 1 < 1 || curIndex > closePrices.Length - 1) return double.NaN;
             double vr;
-            long wrongDayVolume = 0;
+            double wrongDayVolume = 0;
             long upVolume = 0;
             long downVolume = 0;
             for (int i = curIndex - period + 1; i <= curIndex; i++)
             {
-                wrongDayVolume += volumes[i];
                 if (closePrices[i] > closePrices[i - 1])
                     upVolume += volumes[i];
                 else if (closePrices[i] < closePrices[i - 1])
                     downVolume += volumes[i];
+                else
+                    wrongDayVolume += volumes[i];
             }
             wrongDayVolume /= 2;
-            vr = (double)upVolume / (double)downVolume;
+            vr = (double)(upVolume + wrongDayVolume) / (double)(downVolume + wrongDayVolume);
             return vr;
         }
         // Calculate MFI - RF
