@@ -33,7 +33,7 @@ namespace DAO
                 if (closePrices[i] > closePrices[i - 1])
                     upNum++;
             }
-            psy = (double)upNum / (double)period * 100;
+            psy = (double)upNum / period * 100;
             return psy;
         }
         // Find the max among 3 numbers
@@ -94,7 +94,7 @@ namespace DAO
                     wrongDayVolume += volumes[i];
             }
             wrongDayVolume /= 2;
-            vr = (double)(upVolume + wrongDayVolume) / (double)(downVolume + wrongDayVolume);
+            vr = (upVolume + wrongDayVolume) / (downVolume + wrongDayVolume);
             return vr;
         }
         // Calculate MFI - RF
@@ -219,7 +219,7 @@ namespace DAO
                 if (closePrices[curIndex - i] > closePrices[currentMax])
                     currentMax = curIndex - i;
             }
-            return 100 * (double)(period - (curIndex - currentMax)) / (double)(period);
+            return 100 * (double)(period - (curIndex - currentMax)) / period;
         }
 
         // Calculate Aroon Down Indicator

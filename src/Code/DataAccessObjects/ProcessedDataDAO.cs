@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DTO;
 using System.IO;
-using DAO;
 
 namespace DAO
 {
