@@ -50,30 +50,30 @@ namespace DAO
         public static double CalculateDIU(double[] closePrices, double[] highPrices, double[] lowPrices, int curIndex, int period)
         {
             if (curIndex - period + 1 < 1 || curIndex > closePrices.Length - 1) return double.NaN;
-            double high = 0;
-            double low = 0;
+            double highChange = 0;
+            double trueRangeSum = 0;
             for (int i = curIndex - period + 1; i <= curIndex; i++)
             {
-                high += highPrices[i] - highPrices[i - 1];
-                double max = FindMax(highPrices[i] - lowPrices[i], highPrices[i] - closePrices[i - 1], Math.Abs(lowPrices[i] - closePrices[i - 1]));
-                low += max;
+                highChange += highPrices[i] - highPrices[i - 1];
+                double trueRange = FindMax(highPrices[i] - lowPrices[i], highPrices[i] - closePrices[i - 1], Math.Abs(lowPrices[i] - closePrices[i - 1]));
+                trueRangeSum += trueRange;
             }
-            double diu = high / low * 100;
+            double diu = highChange / trueRangeSum * 100;
             return diu;
         }
         // Calculate DID - RF
         public static double CalculateDID(double[] closePrices, double[] highPrices, double[] lowPrices, int curIndex, int period)
         {
             if (curIndex - period + 1 < 1 || curIndex > closePrices.Length - 1) return double.NaN;
-            double high = 0;
-            double low = 0;
+            double lowChange = 0;
+            double trueRangeSum = 0;
             for (int i = curIndex - period + 1; i <= curIndex; i++)
             {
-                high += lowPrices[i] - lowPrices[i - 1];
-                double max = FindMax(highPrices[i] - lowPrices[i], highPrices[i] - closePrices[i - 1], Math.Abs(lowPrices[i] - closePrices[i - 1]));
-                low += max;
+                lowChange += lowPrices[i] - lowPrices[i - 1];
+                double trueRange = FindMax(highPrices[i] - lowPrices[i], highPrices[i] - closePrices[i - 1], Math.Abs(lowPrices[i] - closePrices[i - 1]));
+                trueRangeSum += trueRange;
             }
-            double did = high / low * 100;
+            double did = lowChange / trueRangeSum * 100;
             return did;
         }
         // Calculate VR - RF
@@ -81,7 +81,7 @@ namespace DAO
         {
             if (curIndex - period + 1 < 1 || curIndex > closePrices.Length - 1) return double.NaN;
             double vr;
-            double wrongDayVolume = 0;
+            double unchangedDayVolume = 0;
             long upVolume = 0;
             long downVolume = 0;
             for (int i = curIndex - period + 1; i <= curIndex; i++)
@@ -91,10 +91,10 @@ namespace DAO
                 else if (closePrices[i] < closePrices[i - 1])
                     downVolume += volumes[i];
                 else
-                    wrongDayVolume += volumes[i];
+                    unchangedDayVolume += volumes[i];
             }
-            wrongDayVolume /= 2;
-            vr = (upVolume + wrongDayVolume) / (downVolume + wrongDayVolume);
+            unchangedDayVolume /= 2;
+            vr = (upVolume + unchangedDayVolume) / (downVolume + unchangedDayVolume);
             return vr;
         }
         // Calculate MFI - RF

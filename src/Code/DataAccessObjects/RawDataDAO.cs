@@ -14,7 +14,7 @@ namespace DAO
         //Load file from fileName
         public RawDataDTO LoadData(string fileName)
         {
-            RawRecordDTO rawData = null;
+            RawRecordDTO rawRecord = null;
             RawDataDTO rawDataDTO = new RawDataDTO();
             
             string oneLine = "";
@@ -36,9 +36,9 @@ namespace DAO
                     if (lines[i] == "") continue;
 
                     oneLine = lines[i];
-                    rawData = new RawRecordDTO();
-                    rawData.GetData(oneLine);
-                    rawDataDTO.RawRecords.Add(rawData);
+                    rawRecord = new RawRecordDTO();
+                    rawRecord.GetData(oneLine);
+                    rawDataDTO.RawRecords.Add(rawRecord);
                 }
 
                 for (int i = 0; i < rawDataDTO.RawRecords.Count; i++)
@@ -216,8 +216,8 @@ namespace DAO
                                 double ROC = IndicatorsDAO.CalculateROC(closePrices, i, -j);
                                 line = line + ROC + ",";
                             }
-                            double returnVariable = closePrices[i+numDaysPredict];
-                            line = line + returnVariable;
+                            double actualOutput = closePrices[i+numDaysPredict];
+                            line = line + actualOutput;
                             sw.WriteLine(line);
                         }
                         break;
@@ -238,8 +238,8 @@ namespace DAO
                                 double ROC = IndicatorsDAO.CalculateROC(closePrices, i, -j);
                                 line = line + ROC + ",";
                             }
-                            double returnVariable = IndicatorsDAO.CalculateROC(closePrices, i, numDaysPredict);
-                            line = line + returnVariable;
+                            double actualOutput = IndicatorsDAO.CalculateROC(closePrices, i, numDaysPredict);
+                            line = line + actualOutput;
                             sw.WriteLine(line);
                         }
                         break;
@@ -263,9 +263,9 @@ namespace DAO
                             double ROC3 = IndicatorsDAO.CalculateROC(closePrices, i, -3);
                             double ROC4 = IndicatorsDAO.CalculateROC(closePrices, i, -4);
                             double ROC5 = IndicatorsDAO.CalculateROC(closePrices, i, -5);
-                            double returnVariable = IndicatorsDAO.CalculateROC(closePrices, i, numDaysPredict);
+                            double actualOutput = IndicatorsDAO.CalculateROC(closePrices, i, numDaysPredict);
                             line = line + closePrices[i] + "," + BB[0] + "," + BB[1] + "," + BB[2] + "," + EMA5 + "," + MACD[0] + "," + MACD[1] + "," + RSI + ","
-                               + ROC1 + "," + ROC2 + "," + ROC3 + "," + ROC4 + "," + ROC5 + "," + returnVariable;
+                               + ROC1 + "," + ROC2 + "," + ROC3 + "," + ROC4 + "," + ROC5 + "," + actualOutput;
                             sw.WriteLine(line);
                         }
                         break;
