@@ -39,8 +39,8 @@ namespace DAO
                     line = sr.ReadLine();
                     if (sr.EndOfStream == true) throw new Exception("Start day is invalid!");
                     parts = line.Split(',');
-                    DateTime temp = Convert.ToDateTime(parts[0]);
-                    TimeSpan spn = temp.Subtract(startDay);
+                    DateTime rowDate = Convert.ToDateTime(parts[0]);
+                    TimeSpan spn = rowDate.Subtract(startDay);
                     if (spn.Days >= 0) break;
                 }
                 while (true);
@@ -68,8 +68,8 @@ namespace DAO
                 {
                     line = sr.ReadLine();
                     parts = line.Split(',');
-                    DateTime tempDT = Convert.ToDateTime(parts[0]);
-                    if (tempDT.Subtract(endDay).Days > 0) break;
+                    DateTime rowDate = Convert.ToDateTime(parts[0]);
+                    if (rowDate.Subtract(endDay).Days > 0) break;
                     curPrice = Convert.ToDouble(parts[1]);
                     actualPrice = Convert.ToDouble(parts[2]);
                     currentEMA = Convert.ToDouble(parts[3]);
